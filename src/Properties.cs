@@ -899,7 +899,7 @@ public static class Properties
     /// Converts a value in thousandths of the screen width or height to pixels. On a screen 1280
     /// pixels wide, unit(40, true) is 51.2.
     /// </summary>
-    public static float unit(float number,bool isHorizontal)
+    public static float unit(float number,bool isHorizontal=true)
     {
         if (isHorizontal)
         {
