@@ -41,8 +41,8 @@ public static class Host
         menu.AddComponent<MainMenuScript>().MenuSkin = Skin;
         menu.AddComponent<GameMode>().MenuSkin = Skin;
         menu.AddComponent<MapMenuScript>().MenuSkin = Skin;
-        menu.AddComponent<Settings>();
-        menu.AddComponent<Shop>();
+        menu.AddComponent<Settings>().MenuSkin = Skin;
+        menu.AddComponent<Shop>().MenuSkin = Skin;
         CreditsScript credits = menu.AddComponent<CreditsScript>();
         credits.guiSkin = Skin;
         credits.CreditsSource = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Credits.txt")));
