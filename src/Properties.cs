@@ -610,7 +610,7 @@ public static class Properties
 
     private static void setUpNativeAttributes()
     {
-    
+        setUpLeaderBoards();
     }
 
     #endregion
