@@ -13,14 +13,9 @@ namespace UnionAssets.FLE
 {
     public class CEvent
     {
-        public readonly string name;
         public readonly object data;
 
-        public CEvent(string name, object data)
-        {
-            this.name = name;
-            this.data = data;
-        }
+        public CEvent(object data) { this.data = data; }
     }
 
     public class EventDispatcher
@@ -42,7 +37,7 @@ namespace UnionAssets.FLE
             {
                 if (!listeners.TryGetValue(eventName, out List<Action<CEvent>> called)) return;
                 foreach (Action<CEvent> listener in called.ToArray())
-                    Engine.Safe(() => listener(new CEvent(eventName, data)));
+                    Engine.Safe(() => listener(new CEvent(data)));
             });
         }
     }

@@ -40,8 +40,8 @@ namespace UnityEngine
 
         public static string SceneName { get; private set; }
         /// <summary>Game time: each frame adds FrameSeconds times Time.timeScale.</summary>
-        public static float time { get; private set; }
-        public static int FrameCount { get; private set; }
+        internal static float time { get; private set; }
+        private static int FrameCount;
         public static bool QuitRequested { get; internal set; }
         public static readonly List<string> Log = new List<string>();
         /// <summary>What the last frame drew.</summary>
@@ -76,7 +76,7 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { keysQueued.Add(key); }
 
         /// <summary>Runs the action at the start of the next frame.</summary>
-        public static void Later(Action action) { later.Add(action); }
+        internal static void Later(Action action) { later.Add(action); }
 
         public static void Run(float seconds)
         {
