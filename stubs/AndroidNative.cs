@@ -157,16 +157,17 @@ public class GPLeaderBoard
     /// <summary>The score at a 1-based rank, or null.</summary>
     public GPScore GetScore(int rank, GPBoardTimeSpan span, GPCollectionType collection)
     {
-        List<string> ranked = players.OrderByDescending(p => best[p]).ToList();
+        List<string> ranked = Ranked();
         if (rank < 1 || rank > ranked.Count) return null;
         return new GPScore { rank = rank, score = best[ranked[rank - 1]], playerId = ranked[rank - 1] };
     }
 
     public GPScore GetCurrentPlayerScore(GPBoardTimeSpan span, GPCollectionType collection)
     {
-        List<string> ranked = players.OrderByDescending(p => best[p]).ToList();
-        return GetScore(ranked.IndexOf(currentPlayerId) + 1, span, collection);
+        return GetScore(Ranked().IndexOf(currentPlayerId) + 1, span, collection);
     }
+
+    private List<string> Ranked() { return players.OrderByDescending(p => best[p]).ToList(); }
 }
 
 public class GooglePlayManager : SA_Singleton<GooglePlayManager>
