@@ -26,7 +26,7 @@ public static class Host
         Engine.Frame();
     }
 
-    private static void AddMusic()
+    private static void AddAudio()
     {
         GameObject music = new GameObject("Music");
         music.AddComponent<AudioSource>().loop = true;
@@ -36,7 +36,7 @@ public static class Host
 
     private static void BuildMenu()
     {
-        AddMusic();
+        AddAudio();
         GameObject menu = new GameObject("Menu");
         menu.AddComponent<MainMenuScript>().MenuSkin = Skin;
         menu.AddComponent<GameMode>().MenuSkin = Skin;
@@ -58,7 +58,7 @@ public static class Host
     {
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.AddComponent<LevelGUI>().guiSkin = Skin;
-        AddMusic();
+        AddAudio();
         GameObject[] stands = new GameObject[3];
         for (int i = 0; i < stands.Length; i++)
         {
