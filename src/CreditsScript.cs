@@ -47,9 +47,8 @@ public class CreditsScript : MonoBehaviour {
 	void Start () {
         // Cleared at once so whatever set the flag does not reopen the credits.
         Properties.go_to_credits = false;
-        // The timer starts before the source check, so it still runs if the throw below stops
+        // The timer starts in OnEnable, before this, so it still runs if the throw below stops
         // Start.
-        StartCoroutine(DurationController());
         offset = 0f;
         if (!CreditsSource)
             throw new MissingReferenceException("A Credits Source must be assigned to the CreditsScript component in the inspector");
@@ -57,9 +56,21 @@ public class CreditsScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Disabling this component does not stop the coroutine. Leaving early with Back or Escape
-    /// still switches to the main menu 25 seconds after Start.
+    /// Each opening scrolls from the top and starts the timer again.
     /// </summary>
+    void OnEnable() {
+        offset = 0f;
+        StartCoroutine(DurationController());
+    }
+
+    /// <summary>
+    /// Disabling this component does not stop a coroutine by itself, so leaving early with Back or
+    /// Escape stops the timer here and does not switch to the main menu later.
+    /// </summary>
+    void OnDisable() {
+        StopAllCoroutines();
+    }
+
     public IEnumerator DurationController() {
         yield return new WaitForSeconds(credits_duration_in_seconds);
         this.GetComponent<MainMenuScript>().enabled = true;
@@ -85,8 +96,6 @@ public class CreditsScript : MonoBehaviour {
         GUI.EndGroup();
 		
         if (GUI.Button(backButtonPosition, string.Empty, "backButtons")) {
-            // offset is reset only here, not on Escape, so reopening after Escape carries on from
-            // the old scroll position.
             offset = 0.0f;
             if (Properties.hasSoundFX) Sounds.ClickSound.Play();
             this.GetComponent<MainMenuScript>().enabled = false;

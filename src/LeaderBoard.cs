@@ -191,20 +191,23 @@ public class LeaderBoard : MonoBehaviour {
         addRanksToleaderBoardRows(1, 3);
 
         // Reads the board cached under LEADERBOARD_ID_ANDROID by the load that raised this event.
+        // A player who has never submitted has no score, and only the top three are shown.
         GPScore myscore = loadedLeaderBoardAndroid.GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
+        if (myscore == null) return;
         int rank = myscore.rank;
 
         // Shows the three rows around the current player under the top three. For rank 10 this
-        // adds ranks 9 to 11, six rows in all. For a rank of 1 to 4 the two ranges overlap, so the
-        // same rank can be drawn twice.
-        addRanksToleaderBoardRows(rank-1, rank+1); 
+        // adds ranks 9 to 11, six rows in all. Ranks the top three already show are not drawn
+        // again, so for a rank of 1 or 2 nothing is added.
+        addRanksToleaderBoardRows(Math.Max(rank-1, 4), rank+1); 
 
     }    
 
     private static  void OnPlayerConnected() 
     {
-        // Asks for NumberOfRecords scores around the current player. The rows are built only when
-        // SCORE_REQUEST_RECEIVED fires.
+        // Asks for the top NumberOfRecords scores and NumberOfRecords scores around the current
+        // player. The rows are built only when SCORE_REQUEST_RECEIVED fires.
+        SA_Singleton<GooglePlayManager>.instance.LoadTopScores(LEADERBOARD_ID_ANDROID, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL, NumberOfRecords);
         SA_Singleton<GooglePlayManager>.instance.LoadPlayerCenteredScores(LEADERBOARD_ID_ANDROID, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL, NumberOfRecords);
 
     }   
@@ -339,9 +342,9 @@ public class LeaderBoard : MonoBehaviour {
 
 
     /// <summary>
-    /// Handles every SCORE_REQUEST_RECEIVED, including the centred loads, and rebuilds both
-    /// captions with the top player's masked name. It overwrites the name-less captions set by the
-    /// init methods.
+    /// Handles every SCORE_REQUEST_RECEIVED, including the centred loads, and rebuilds each
+    /// caption whose first place is loaded with the top player's masked name. It overwrites the
+    /// name-less captions set by the init methods.
     /// </summary>
     public static void OnHighestScoresLoaded()
     {
@@ -352,13 +355,17 @@ public class LeaderBoard : MonoBehaviour {
         }
 
         GPLeaderBoard timeTrailLeaderBoard  =  SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(LEADERBOARD_ID_TIME_TRAIL_ANDROID);
-        GPScore timeTrailScore              =  timeTrailLeaderBoard.GetScore(1, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
-        highestTimeTrailScore               =  "World's Record: " + getPlayerNameById(timeTrailScore.playerId) + " (" + timeTrailScore.score.ToString() + ")";
-		// The cast to int keeps the record usable as a plain number for comparisons elsewhere.
-		highestTimeTrailScoreNumber         = (int)timeTrailScore.score;
+        GPScore timeTrailScore              =  timeTrailLeaderBoard == null ? null : timeTrailLeaderBoard.GetScore(1, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
+        if (timeTrailScore != null)
+        {
+            highestTimeTrailScore           =  "World's Record: " + getPlayerNameById(timeTrailScore.playerId) + " (" + timeTrailScore.score.ToString() + ")";
+			// The cast to int keeps the record usable as a plain number for comparisons elsewhere.
+			highestTimeTrailScoreNumber     = (int)timeTrailScore.score;
+        }
         GPLeaderBoard leaderBoard           =  SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(LEADERBOARD_ID_ANDROID);
-        GPScore leaderBoardScore            =  leaderBoard.GetScore(1, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
-        highestLeaderBoardScore             =  "Best Score: " + getPlayerNameById(leaderBoardScore.playerId) + " (" + leaderBoardScore.score.ToString () + ")";
+        GPScore leaderBoardScore            =  leaderBoard == null ? null : leaderBoard.GetScore(1, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
+        if (leaderBoardScore != null)
+            highestLeaderBoardScore         =  "Best Score: " + getPlayerNameById(leaderBoardScore.playerId) + " (" + leaderBoardScore.score.ToString () + ")";
 
     }
 
@@ -370,17 +377,20 @@ public class LeaderBoard : MonoBehaviour {
             return;
         }
 
+        SA_Singleton<GooglePlayManager>.instance.removeEventListener(GooglePlayManager.SCORE_REQUEST_RECEIVED, OnHighestScoresLoaded);
         SA_Singleton<GooglePlayManager>.instance.addEventListener(GooglePlayManager.SCORE_REQUEST_RECEIVED, OnHighestScoresLoaded);
         if(GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED)
         {
         
             // The lines below read whatever board is cached now, not the result of this request.
-            // That result arrives later through OnHighestScoresLoaded.
+            // That result arrives later through OnHighestScoresLoaded. With nothing cached yet the
+            // caption stays as it was.
             SA_Singleton<GooglePlayManager>.instance.LoadTopScores(LEADERBOARD_ID_ANDROID, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL, NumberOfRecords);
             
             GPLeaderBoard leaderBoard = SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(LEADERBOARD_ID_ANDROID);
-            GPScore leaderBoardScore  = leaderBoard.GetScore(1, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
-            highestLeaderBoardScore   =  "Best Score: " + leaderBoardScore.score.ToString();
+            GPScore leaderBoardScore  = leaderBoard == null ? null : leaderBoard.GetScore(1, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
+            if (leaderBoardScore != null)
+                highestLeaderBoardScore   =  "Best Score: " + leaderBoardScore.score.ToString();
         }
         else
         {
@@ -396,16 +406,21 @@ public class LeaderBoard : MonoBehaviour {
             return;
         }
 
+        SA_Singleton<GooglePlayManager>.instance.removeEventListener(GooglePlayManager.SCORE_REQUEST_RECEIVED, OnHighestScoresLoaded);
         SA_Singleton<GooglePlayManager>.instance.addEventListener(GooglePlayManager.SCORE_REQUEST_RECEIVED, OnHighestScoresLoaded);
         if (GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED)
         {
-            // Only the first place is needed for the world record, hence a count of 1.
+            // Only the first place is needed for the world record, hence a count of 1. Until it is
+            // cached the caption stays as it was.
             SA_Singleton<GooglePlayManager>.instance.LoadTopScores(LEADERBOARD_ID_TIME_TRAIL_ANDROID, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL, 1);
 
             GPLeaderBoard timeTrailLeaderBoard = SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(LEADERBOARD_ID_TIME_TRAIL_ANDROID);
-            GPScore timeTrailScore = timeTrailLeaderBoard.GetScore(1, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
-            highestTimeTrailScore = "World's Record: " + timeTrailScore.score.ToString ();
-			highestTimeTrailScoreNumber = (int)timeTrailScore.score;
+            GPScore timeTrailScore = timeTrailLeaderBoard == null ? null : timeTrailLeaderBoard.GetScore(1, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
+            if (timeTrailScore != null)
+            {
+                highestTimeTrailScore = "World's Record: " + timeTrailScore.score.ToString ();
+				highestTimeTrailScoreNumber = (int)timeTrailScore.score;
+            }
         }
 
 	}
@@ -417,8 +432,8 @@ public class LeaderBoard : MonoBehaviour {
             return;
         }
 
-    	// Both init methods add the same listener, so one call here registers
-    	// OnHighestScoresLoaded twice.
+    	// Both init methods add the same listener, each dropping it first, so OnHighestScoresLoaded
+    	// stays registered once however often this runs.
     	initTimeTrailBestScore ();
         initLeaderBoardsBestScore ();
 	}

@@ -503,14 +503,16 @@ public class LevelGUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Used both at Start and before every scene change. It recreates the banner when ads are on
-	/// and sets the time scale back so a paused game does not carry a time scale of 0 into the
-	/// loaded scene.
+	/// Used both at Start and before every scene change. It replaces the banner when ads are on,
+	/// destroying the one shown before, and sets the time scale back so a paused game does not
+	/// carry a time scale of 0 into the loaded scene.
 	/// </summary>
 	private void resetTheLevel()
 	{
 		if(Properties.AdsEnabled && Properties.doWeHaveBanner)
 		{
+			if(Banner != null)
+				AndroidAdMobController.instance.DestroyBanner(Banner.id);
 			Banner = AndroidAdMobController.instance.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER);
 			Banner.Show();
 		}

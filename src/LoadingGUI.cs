@@ -120,7 +120,7 @@ public class LoadingGUI : MonoBehaviour
                     SA_Singleton<AndroidAdMobController>.instance.AddTestDevice("TEST_DEVICE_ID_EMULATOR"); // emu
                 }
 
-                // Listeners are added on every Start of this scene with no matching removal.
+                // Listeners are added on every Start of this scene and removed in OnDestroy.
                 SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_loaded", OnAdmobInterstisialsLoaded);
                 SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_opened", OnAdmobInterstisialsOpened);
                 SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_closed", OnAdmobInterstisialsClosed);
@@ -145,8 +145,8 @@ public class LoadingGUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Loaded and opened events close _ad_finished, and this opens it again after 3 seconds even if
-    /// no close event arrives.
+    /// Loaded and opened events and a first failure close _ad_finished, and this opens it again
+    /// after 3 seconds even if no close event arrives.
     /// </summary>
     IEnumerator WaitAndFinishAd() //if failed 
     {
@@ -204,7 +204,19 @@ public class LoadingGUI : MonoBehaviour
         {
             _ad_finished = false;
             StartCoroutine(DisplayAdmob());
+            StartCoroutine(WaitAndFinishAd());
         }
         _ad_error = true;
+    }
+
+    /// <summary>
+    /// The ad controller outlives this screen, so its listeners go with it.
+    /// </summary>
+    void OnDestroy()
+    {
+        SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_loaded", OnAdmobInterstisialsLoaded);
+        SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_opened", OnAdmobInterstisialsOpened);
+        SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_closed", OnAdmobInterstisialsClosed);
+        SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_failed_loading", OnAdmobInterstisialsFailedLoading);
     }
 }

@@ -25,6 +25,7 @@ public class TargetStand : MonoBehaviour {
     public void TargetUp()
     {
         if(!animation.IsPlaying("Target_Up") && !animation.IsPlaying("Target_Down") 
+           && !animation.IsPlaying("Target_Sci-Fi_Up") && !animation.IsPlaying("Target_Sci-Fi_Down")
            && !isTargetUp)
         {
             string TargetUp = "Target_Up";
@@ -43,6 +44,7 @@ public class TargetStand : MonoBehaviour {
     public void TargetDown()
     {
         if(!animation.IsPlaying("Target_Up") && !animation.IsPlaying("Target_Down") 
+           && !animation.IsPlaying("Target_Sci-Fi_Up") && !animation.IsPlaying("Target_Sci-Fi_Down")
            && isTargetUp)
         {
             string TargetDown = "Target_Down";

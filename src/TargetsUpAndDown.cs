@@ -11,11 +11,13 @@ public class TargetsUpAndDown : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		// The coroutine only starts with at least two stands.
+		// The coroutine only starts with at least two stands, and with more stands than go down at
+		// once, since each round picks stands that were not down in the round before.
 		if(TargetStands.Length > 1) //if there is more than 1 targetstand
 		{
 			allTargetsUp(); //all targets first get up
-			StartCoroutine(MoveTargetsUpAndDown()); //then a random target gets down for a random time 
+			if(TargetStands.Length > NumTargetsDown)
+				StartCoroutine(MoveTargetsUpAndDown()); //then a random target gets down for a random time 
 		}
 	}
 	

@@ -1,8 +1,9 @@
 // Stand-in for the Android native plug-in: its event dispatch, AdMob ads, Google Play games services
 // (connection, leaderboards, players) and rate-us pop-ups. There is no ad network or Google Play here.
 // Every service answers on a later engine frame, never inside the call, as the real ones do over the
-// network. Ads always fail to load; Google Play signs in one local player and keeps the leaderboards
-// in memory; the pop-ups only log.
+// network. Ads always fail to load; banners only keep whether they show. Google Play signs in one
+// local player and keeps the leaderboards in memory, each board knowing only the ranks that a load
+// brought; the pop-ups only log.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,14 +21,22 @@ namespace UnionAssets.FLE
 
     public class EventDispatcher
     {
-        private readonly Dictionary<string, List<Action<CEvent>>> listeners = new Dictionary<string, List<Action<CEvent>>>();
+        private readonly Dictionary<string, List<Delegate>> listeners = new Dictionary<string, List<Delegate>>();
 
-        public void addEventListener(string eventName, Action listener) { addEventListener(eventName, e => listener()); }
+        public void addEventListener(string eventName, Action listener) { Add(eventName, listener); }
 
-        public void addEventListener(string eventName, Action<CEvent> listener)
+        public void addEventListener(string eventName, Action<CEvent> listener) { Add(eventName, listener); }
+
+        private void Add(string eventName, Delegate listener)
         {
-            if (!listeners.ContainsKey(eventName)) listeners[eventName] = new List<Action<CEvent>>();
+            if (!listeners.ContainsKey(eventName)) listeners[eventName] = new List<Delegate>();
             listeners[eventName].Add(listener);
+        }
+
+        /// <summary>Drops one registration of the listener, if it has one.</summary>
+        public void removeEventListener(string eventName, Action listener)
+        {
+            if (listeners.ContainsKey(eventName)) listeners[eventName].Remove(listener);
         }
 
         /// <summary>Tells every listener of the event on the next frame.</summary>
@@ -35,9 +44,13 @@ namespace UnionAssets.FLE
         {
             Engine.Later(() =>
             {
-                if (!listeners.TryGetValue(eventName, out List<Action<CEvent>> called)) return;
-                foreach (Action<CEvent> listener in called.ToArray())
-                    Engine.Safe(() => listener(new CEvent(data)));
+                if (!listeners.TryGetValue(eventName, out List<Delegate> called)) return;
+                foreach (Delegate listener in called.ToArray())
+                    Engine.Safe(() =>
+                    {
+                        if (listener is Action plain) plain();
+                        else ((Action<CEvent>)listener)(new CEvent(data));
+                    });
             });
         }
     }
@@ -58,15 +71,20 @@ public enum GADBannerSize { SMART_BANNER }
 public class GoogleMobileAdBanner
 {
     public readonly int id;
+    internal bool shown;
 
     public GoogleMobileAdBanner(int id) { this.id = id; }
 
-    public void Show() { }
+    public void Show() { shown = true; }
 }
 
 public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
 {
     private int bannersMade;
+    private readonly List<GoogleMobileAdBanner> banners = new List<GoogleMobileAdBanner>();
+
+    /// <summary>For a test: the banners shown and not destroyed.</summary>
+    public int BannersShown { get { return banners.Count(b => b.shown); } }
 
     public void Init(string bannersUnitId) { }
 
@@ -77,9 +95,13 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
     /// <summary>No ad network: every request fails to load.</summary>
     public void StartInterstitialAd() { dispatchLater("on_interstitial_ad_failed_loading"); }
 
-    public GoogleMobileAdBanner CreateAdBanner(TextAnchor anchor, GADBannerSize size) { return new GoogleMobileAdBanner(++bannersMade); }
+    public GoogleMobileAdBanner CreateAdBanner(TextAnchor anchor, GADBannerSize size)
+    {
+        banners.Add(new GoogleMobileAdBanner(++bannersMade));
+        return banners[banners.Count - 1];
+    }
 
-    public void DestroyBanner(int id) { }
+    public void DestroyBanner(int id) { banners.RemoveAll(b => b.id == id); }
 }
 
 public enum GPConnectionState { STATE_DISCONNECTED, STATE_CONNECTING, STATE_CONNECTED }
@@ -140,12 +162,23 @@ public class GPScore
     public string playerId;
 }
 
-/// <summary>Each player's best score on one board, ranked highest first, ties by arrival.</summary>
+/// <summary>
+/// Each player's best score on one board, ranked highest first, ties by arrival. Only the ranks that
+/// a load has brought are known here.
+/// </summary>
 public class GPLeaderBoard
 {
     private readonly List<string> players = new List<string>();
     private readonly Dictionary<string, long> best = new Dictionary<string, long>();
+    private readonly HashSet<int> loaded = new HashSet<int>();
     internal string currentPlayerId;
+
+    internal int CurrentRank { get { return Ranked().IndexOf(currentPlayerId) + 1; } }
+
+    internal void Load(int firstRank, int count)
+    {
+        for (int rank = Math.Max(1, firstRank); rank < firstRank + count; rank++) loaded.Add(rank);
+    }
 
     internal void Keep(string playerId, long score)
     {
@@ -154,17 +187,17 @@ public class GPLeaderBoard
         best[playerId] = score;
     }
 
-    /// <summary>The score at a 1-based rank, or null.</summary>
+    /// <summary>The score at a 1-based rank, or null when no load brought that rank or nobody holds it.</summary>
     public GPScore GetScore(int rank, GPBoardTimeSpan span, GPCollectionType collection)
     {
         List<string> ranked = Ranked();
-        if (rank < 1 || rank > ranked.Count) return null;
+        if (!loaded.Contains(rank) || rank > ranked.Count) return null;
         return new GPScore { rank = rank, score = best[ranked[rank - 1]], playerId = ranked[rank - 1] };
     }
 
     public GPScore GetCurrentPlayerScore(GPBoardTimeSpan span, GPCollectionType collection)
     {
-        return GetScore(Ranked().IndexOf(currentPlayerId) + 1, span, collection);
+        return GetScore(CurrentRank, span, collection);
     }
 
     private List<string> Ranked() { return players.OrderByDescending(p => best[p]).ToList(); }
@@ -185,15 +218,11 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
         players[player.playerId] = player;
     }
 
-    /// <summary>The board of that id; the signed-in player has a place on it, with 0 until a submission.</summary>
+    /// <summary>The board of that id; the signed-in player has a place on it only once he has submitted.</summary>
     public GPLeaderBoard GetLeaderBoard(string leaderboardId)
     {
         if (!boards.TryGetValue(leaderboardId, out GPLeaderBoard board)) boards[leaderboardId] = board = new GPLeaderBoard();
-        if (player != null)
-        {
-            board.currentPlayerId = player.playerId;
-            board.Keep(player.playerId, 0);
-        }
+        if (player != null) board.currentPlayerId = player.playerId;
         return board;
     }
 
@@ -211,13 +240,21 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
         GetLeaderBoard(leaderboardId).Keep(other.playerId, score);
     }
 
+    /// <summary>Brings ranks 1 to maxResults.</summary>
     public void LoadTopScores(string leaderboardId, GPBoardTimeSpan span, GPCollectionType collection, int maxResults)
     {
+        Engine.Later(() => GetLeaderBoard(leaderboardId).Load(1, maxResults));
         dispatchLater(SCORE_REQUEST_RECEIVED, leaderboardId);
     }
 
+    /// <summary>Brings maxResults ranks centred on the signed-in player's, none when he has no place.</summary>
     public void LoadPlayerCenteredScores(string leaderboardId, GPBoardTimeSpan span, GPCollectionType collection, int maxResults)
     {
+        Engine.Later(() =>
+        {
+            GPLeaderBoard board = GetLeaderBoard(leaderboardId);
+            if (board.CurrentRank > 0) board.Load(board.CurrentRank - maxResults / 2, maxResults);
+        });
         dispatchLater(SCORE_REQUEST_RECEIVED, leaderboardId);
     }
 

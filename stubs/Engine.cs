@@ -1,7 +1,7 @@
 // The engine host's side of the Unity stand-in, which the example and the tests drive: scenes
-// registered by name and built when loaded, the frame loop that sends the scripts' messages, runs
-// coroutines and tweens, hands taps and key presses to one frame, and keeps what a frame drew and what
-// the game logged. It is not Unity's API.
+// registered by name, built when loaded and sent OnDestroy when left, the frame loop that sends the
+// scripts' messages, runs coroutines and tweens, hands taps and key presses to one frame, and keeps
+// what a frame drew and what the game logged. It is not Unity's API.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -63,6 +63,8 @@ namespace UnityEngine
         {
             foreach (GameObject obj in objects)
             {
+                foreach (Component component in obj.components)
+                    if (component is MonoBehaviour behaviour && behaviour.awake) Send(behaviour, "OnDestroy");
                 obj.destroyed = true;
                 obj.components.ForEach(c => c.destroyed = true);
             }
@@ -196,6 +198,8 @@ namespace UnityEngine
             Routine routine = new Routine { owner = owner, body = body };
             if (Step(routine)) routines.Add(routine);
         }
+
+        internal static void StopCoroutines(MonoBehaviour owner) { routines.RemoveAll(r => r.owner == owner); }
 
         /// <summary>Runs the coroutine to its next yield; false when it has ended.</summary>
         private static bool Step(Routine routine)

@@ -92,6 +92,8 @@ namespace UnityEngine
     {
         public void StartCoroutine(IEnumerator routine) { Engine.StartCoroutine(this, routine); }
 
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+
         public void StartCoroutine(string methodName)
         {
             MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);

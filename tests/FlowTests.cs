@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -101,6 +102,8 @@ public class FlowTests
         Assert.Equal(2, PlayerPrefs.GetInt("max_unlocked_level"));
         Play.Click("Next");
         Play.RunUntilScene("Level_2");
+        Engine.Frame();
+        Assert.Equal(1, AndroidAdMobController.instance.BannersShown);
     }
 
     [Fact]
@@ -128,11 +131,16 @@ public class FlowTests
         Play.Click("BackButtons");
         Assert.True(Play.Menu<Settings>().enabled);
         Assert.False(Play.Menu<CreditsScript>().enabled);
-        Engine.Run(23f);
+        Engine.Run(25f);
+        Assert.True(Play.Menu<Settings>().enabled);
         Assert.False(Play.Menu<MainMenuScript>().enabled);
-        Engine.Run(1f);
+
+        Play.Click("Credits");
+        Engine.Run(24.9f);
+        Assert.False(Play.Menu<MainMenuScript>().enabled);
+        Engine.Run(0.2f);
         Assert.True(Play.Menu<MainMenuScript>().enabled);
-        Assert.False(Play.Menu<Settings>().enabled);
+        Assert.False(Play.Menu<CreditsScript>().enabled);
     }
 
     [Fact]
@@ -152,5 +160,11 @@ public class FlowTests
         Assert.True(Play.Shows("You Lost !"));
         Engine.Run(5f);
         Assert.All(moves, m => Assert.False(m.playing));
+
+        TargetsUpAndDown allDown = new GameObject("All Down").AddComponent<TargetsUpAndDown>();
+        allDown.TargetStands = stands.Select(s => s.gameObject).ToArray();
+        allDown.NumTargetsDown = stands.Length;
+        allDown.TimeTargetsDown = new TargetDownTime { MinTime = 1, MaxTime = 1 };
+        Assert.True(Task.Run(() => Engine.Run(6f)).Wait(10000), "the game froze");
     }
 }

@@ -14,19 +14,30 @@ public class LeaderBoardTests
     [Fact]
     public void TheScreenShowsTheTopThreeThenTheRowsAroundThePlayer()
     {
-        Play.NewGame();
+        // The mode screen starts before the sign-in ends, so only the leaderboard asks for scores.
+        Play.NewGame(menu: Menus.GameMode);
         OtherPlayer(LeaderBoard.LEADERBOARD_ID_ANDROID, "a", "Ann Marie Lee", 900);
         OtherPlayer(LeaderBoard.LEADERBOARD_ID_ANDROID, "b", "Bob Stone", 700);
         OtherPlayer(LeaderBoard.LEADERBOARD_ID_ANDROID, "c", "Cy Ray", 500);
         OtherPlayer(LeaderBoard.LEADERBOARD_ID_ANDROID, "d", "Dee Fox", 300);
-        Play.Click("Play");
+        LeaderBoard.setLeaderBoardScore(250);
         Play.Click("LeaderBoardButton");
         Assert.Equal(new[] { "1", "2", "3", "4", "5", "--" }, Play.Texts("rankStyle"));
-        Assert.Equal(new[] { "900", "700", "500", "300", "0", "--" }, Play.Texts("scoreStyle"));
+        Assert.Equal(new[] { "900", "700", "500", "300", "250", "--" }, Play.Texts("scoreStyle"));
         Assert.Equal(new[] { "Ann M", "Bob S", "Cy R", "Dee F", "Local P", "--" }, Play.Texts("playerNameStyle"));
         Host.PressEscape();
         Assert.True(Play.HasButton("LeaderBoardButton"));
         Assert.False(Play.Menu<LeaderBoard>().enabled);
+    }
+
+    [Fact]
+    public void OnNewBoardsAPlayerWhoNeverSubmittedSeesPlaceholdersAndNothingFails()
+    {
+        Play.NewGame();
+        Play.Click("Play");
+        Play.Click("LeaderBoardButton");
+        Assert.Equal(new[] { "--", "--", "--" }, Play.Texts("rankStyle"));
+        Assert.DoesNotContain(Engine.Log, logged => logged.Contains("Exception"));
     }
 
     [Fact]

@@ -7,15 +7,16 @@ using Xunit;
 /// <summary>Drives the example's host as a player would, from a new install.</summary>
 static class Play
 {
-    public static void NewGame(bool toCredits = false)
+    public static void NewGame(bool toCredits = false, Menus menu = Menus.MainMenu)
     {
         Engine.Reset();
         LoadingGUI.levelNameToBeLoaded = "Menu";
-        LoadingGUI.MenuToDisplay = Menus.MainMenu;
+        LoadingGUI.MenuToDisplay = menu;
         Properties.go_to_shop = false;
         Properties.go_to_credits = toCredits;
         Properties.is_time_trail = false;
         Properties.isReplaying = false;
+        LeaderBoard.highestTimeTrailScoreNumber = 0;
         Host.Start();
     }
 
