@@ -69,12 +69,12 @@ public class LeaderBoard : MonoBehaviour {
 
     /// <summary>
     /// Shortens a name to its first word plus the first letter of the second. "Jane Doe" becomes
-    /// "Jane D", and "Ann Marie Lee" becomes "Ann M". A name with no space gives a single space,
-    /// because both parts stay empty.
+    /// "Jane D", and "Ann Marie Lee" becomes "Ann M". A name with no space is shown as it is.
     /// </summary>
     private static string getMaskedName(string name)
     {
         string[] nameSplit = name.Split(' ');
+        if (nameSplit.Length < 2) return name;
         string firstName = string.Empty;
         string lastName = string.Empty;
 

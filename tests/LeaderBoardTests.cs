@@ -19,12 +19,12 @@ public class LeaderBoardTests
         OtherPlayer(LeaderBoard.LEADERBOARD_ID_ANDROID, "a", "Ann Marie Lee", 900);
         OtherPlayer(LeaderBoard.LEADERBOARD_ID_ANDROID, "b", "Bob Stone", 700);
         OtherPlayer(LeaderBoard.LEADERBOARD_ID_ANDROID, "c", "Cy Ray", 500);
-        OtherPlayer(LeaderBoard.LEADERBOARD_ID_ANDROID, "d", "Dee Fox", 300);
+        OtherPlayer(LeaderBoard.LEADERBOARD_ID_ANDROID, "d", "Dee", 300);
         LeaderBoard.setLeaderBoardScore(250);
         Play.Click("LeaderBoardButton");
         Assert.Equal(new[] { "1", "2", "3", "4", "5", "--" }, Play.Texts("rankStyle"));
         Assert.Equal(new[] { "900", "700", "500", "300", "250", "--" }, Play.Texts("scoreStyle"));
-        Assert.Equal(new[] { "Ann M", "Bob S", "Cy R", "Dee F", "Local P", "--" }, Play.Texts("playerNameStyle"));
+        Assert.Equal(new[] { "Ann M", "Bob S", "Cy R", "Dee", "Local P", "--" }, Play.Texts("playerNameStyle"));
         Host.PressEscape();
         Assert.True(Play.HasButton("LeaderBoardButton"));
         Assert.False(Play.Menu<LeaderBoard>().enabled);
