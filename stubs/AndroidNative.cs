@@ -253,7 +253,8 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
         Engine.Later(() =>
         {
             GPLeaderBoard board = GetLeaderBoard(leaderboardId);
-            if (board.CurrentRank > 0) board.Load(board.CurrentRank - maxResults / 2, maxResults);
+            int rank = board.CurrentRank;
+            if (rank > 0) board.Load(rank - maxResults / 2, maxResults);
         });
         dispatchLater(SCORE_REQUEST_RECEIVED, leaderboardId);
     }
