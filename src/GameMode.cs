@@ -200,17 +200,17 @@ public class GameMode : MonoBehaviour {
     {
         GUI.skin.button.fontSize = (int)Properties.unit(35f);
         GUI.skin.box.fontSize = (int)Properties.unit(35f);
-        GUI.skin.GetStyle("BackButtons").fontSize = (int)Properties.unit(40f);
-        GUI.skin.GetStyle("SettingButtons").fontSize = (int)Properties.unit(smallButtonWidth);
-        GUI.skin.GetStyle("SettingCheckboxes").fontSize = (int)Properties.unit(50f);
-        GUI.skin.GetStyle("GamemodeText").fontSize = (int)Properties.unit(24f);
+        GUI.skin.GetStyle("BackButtons").fontSize = (int)Properties.unit(Properties.BackButtons);
+        GUI.skin.GetStyle("SettingButtons").fontSize = (int)Properties.unit(Properties.SettingSmallButtonsFontSize);
+        GUI.skin.GetStyle("SettingCheckboxes").fontSize = (int)Properties.unit(Properties.SettingCheckboxesFontSize);
+        GUI.skin.GetStyle("GamemodeText").fontSize = (int)Properties.unit(Properties.GamemodeTextFontSize);
     }
 
 	void OnGUI ()
 	{
 		GUI.skin = MenuSkin;
         // set_fonts then sets the button font to 35, so this value of 40 never takes effect.
-        GUI.skin.button.fontSize = (int)Properties.unit(40f);
+        GUI.skin.button.fontSize = (int)Properties.unit(Properties.generalButtonFontSize);
         set_fonts();
 		settings();
 	}

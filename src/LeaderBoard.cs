@@ -188,7 +188,7 @@ public class LeaderBoard : MonoBehaviour {
         // Rows are rebuilt on every score response, so a stale list never mixes with a new one.
         leaderBoardRows.Clear();
 
-        addRanksToleaderBoardRows(1, 3);
+        addRanksToleaderBoardRows(1, NumberOfRecords);
 
         // Reads the board cached under LEADERBOARD_ID_ANDROID by the load that raised this event.
         // A player who has never submitted has no score, and only the top three are shown.
@@ -296,10 +296,10 @@ public class LeaderBoard : MonoBehaviour {
     private void set_fonts () {
         GUI.skin.button.fontSize             = (int)Properties.unit(35, true);
         GUI.skin.box.fontSize                = (int)Properties.unit(35, true);
-        GUI.skin.GetStyle("rankStyle").fontSize = (int)Properties.unit(30, true);
-        GUI.skin.GetStyle("scoreStyle").fontSize = (int)Properties.unit(30, true);
-        GUI.skin.GetStyle("playerIdStyle").fontSize = (int)Properties.unit(30, true);
-        GUI.skin.GetStyle("playerNameStyle").fontSize = (int)Properties.unit(30, true);
+        GUI.skin.GetStyle("rankStyle").fontSize = (int)Properties.unit(Properties.rankStyle, true);
+        GUI.skin.GetStyle("scoreStyle").fontSize = (int)Properties.unit(Properties.scoreStyle, true);
+        GUI.skin.GetStyle("playerIdStyle").fontSize = (int)Properties.unit(Properties.playerIdStyle, true);
+        GUI.skin.GetStyle("playerNameStyle").fontSize = (int)Properties.unit(Properties.playerNameStyle, true);
         
 
     }
@@ -310,7 +310,7 @@ public class LeaderBoard : MonoBehaviour {
 
         // set_fonts runs after this and sets the button size to 35, so this 40 has no lasting
         // effect.
-        GUI.skin.button.fontSize             = (int)Properties.unit(40, true);
+        GUI.skin.button.fontSize             = (int)Properties.unit(Properties.generalButtonFontSize, true);
         set_fonts ();
 
         leaderBoard();

@@ -153,7 +153,7 @@ public class LevelGUI : MonoBehaviour
 			{
 				// The in-level Next only appears below the last level (60), and never while paused
 				// or after the level has ended.
-				if(!Properties.has_it_ended && !displayPauseMenu && Properties.currentLevel + 1 <= 60)
+				if(!Properties.has_it_ended && !displayPauseMenu && Properties.currentLevel + 1 <= Properties.maxLevel)
 				{
 					if(GUI.Button(nextLevelInLevelButtonLocation, "Next", "Next"))
 					{
@@ -329,14 +329,14 @@ public class LevelGUI : MonoBehaviour
 			}
 			// After level 60 there is no Next. Clearing showNextLevelButton makes sure the credits
 			// coroutine is started only once.
-			if(Properties.currentLevel == 60 && showNextLevelButton)
+			if(Properties.currentLevel == Properties.maxLevel && showNextLevelButton)
 			{
 				StartCoroutine(_waitAndGoToCredits());
 				showNextLevelButton = false;
 			}
 			else
 			{
-				if(Properties.currentLevel <= 60 && showNextLevelButton && GUI.Button(winMenuNextLocation, "Next", "LevelButton"))
+				if(Properties.currentLevel <= Properties.maxLevel && showNextLevelButton && GUI.Button(winMenuNextLocation, "Next", "LevelButton"))
 				{
 					if(Properties.hasSoundFX)
 						Sounds.ClickSound.Play();
@@ -444,28 +444,28 @@ public class LevelGUI : MonoBehaviour
 		GUI.skin.button.fontSize = (int)Properties.unit(35, true);
 		GUI.skin.box.fontSize = (int)Properties.unit(35, true);
 		
-		GUI.skin.GetStyle("availableBullet").fontSize = (int)Properties.unit(20, true);
-		GUI.skin.GetStyle("bulletsInLoad").fontSize = (int)Properties.unit(20, true);
-		GUI.skin.GetStyle("PauseButton").fontSize = (int)Properties.unit(30, true);
-		GUI.skin.GetStyle("levelNumber").fontSize = (int)Properties.unit(15, true);
-		GUI.skin.GetStyle("totalCoins").fontSize = (int)Properties.unit(17, true);
-		GUI.skin.GetStyle("totalScore").fontSize = (int)Properties.unit(17, true);
-		GUI.skin.GetStyle("score").fontSize = (int)Properties.unit(17, true);
-		GUI.skin.GetStyle("score_passed").fontSize = (int)Properties.unit(17, true);
-		GUI.skin.GetStyle("passingScore").fontSize = (int)Properties.unit(17, true);
+		GUI.skin.GetStyle("availableBullet").fontSize = (int)Properties.unit(Properties.availableBulletFontSize, true);
+		GUI.skin.GetStyle("bulletsInLoad").fontSize = (int)Properties.unit(Properties.bulletsInLoadFontSize, true);
+		GUI.skin.GetStyle("PauseButton").fontSize = (int)Properties.unit(Properties.pauseButtonFontSize, true);
+		GUI.skin.GetStyle("levelNumber").fontSize = (int)Properties.unit(Properties.levelNumberFontSize, true);
+		GUI.skin.GetStyle("totalCoins").fontSize = (int)Properties.unit(Properties.totalCoinsFontSize, true);
+		GUI.skin.GetStyle("totalScore").fontSize = (int)Properties.unit(Properties.totalScoreFontSize, true);
+		GUI.skin.GetStyle("score").fontSize = (int)Properties.unit(Properties.scoreFontSize, true);
+		GUI.skin.GetStyle("score_passed").fontSize = (int)Properties.unit(Properties.score_passedFontSize, true);
+		GUI.skin.GetStyle("passingScore").fontSize = (int)Properties.unit(Properties.passingScoreFontSize, true);
 		
-		GUI.skin.GetStyle("LevelButton").fontSize = (int)Properties.unit(50, true);
+		GUI.skin.GetStyle("LevelButton").fontSize = (int)Properties.unit(Properties.LevelButtonsFontSize, true);
 		
-		GUI.skin.GetStyle("WonMSG").fontSize = (int)Properties.unit(50, true);
-		GUI.skin.GetStyle("LostMSG").fontSize = (int)Properties.unit(35, true);
+		GUI.skin.GetStyle("WonMSG").fontSize = (int)Properties.unit(Properties.WonMSGFontSize, true);
+		GUI.skin.GetStyle("LostMSG").fontSize = (int)Properties.unit(Properties.LostMSGFontSize, true);
 		GUI.skin.GetStyle("LostMSGReason").fontSize = (int)Properties.unit(35, true);
-		GUI.skin.GetStyle("PauseMSG").fontSize = (int)Properties.unit(50, true);
+		GUI.skin.GetStyle("PauseMSG").fontSize = (int)Properties.unit(Properties.PauseMSGFontSize, true);
 
-		GUI.skin.GetStyle("Timer").fontSize = (int)Properties.unit(20, true);
-		GUI.skin.GetStyle("TimerRed").fontSize = (int)Properties.unit(20, true);
-		GUI.skin.GetStyle("ScoreCount").fontSize = (int)Properties.unit(20, true);
+		GUI.skin.GetStyle("Timer").fontSize = (int)Properties.unit(Properties.TimerFontSize, true);
+		GUI.skin.GetStyle("TimerRed").fontSize = (int)Properties.unit(Properties.TimerRedFontSize, true);
+		GUI.skin.GetStyle("ScoreCount").fontSize = (int)Properties.unit(Properties.ScoreCount, true);
 		GUI.skin.GetStyle("canBuyItemPanel").fontSize = (int)Properties.unit(20, true);
-		GUI.skin.GetStyle("Next").fontSize = (int)Properties.unit(23, true);
+		GUI.skin.GetStyle("Next").fontSize = (int)Properties.unit(Properties.Next, true);
 		
 		GUI.skin.GetStyle("facebook").fontSize = (int)Properties.unit(15, true);
 	}

@@ -101,8 +101,8 @@ public class LoadingGUI : MonoBehaviour
         _ad_error = false;
         if (!Properties.isReplaying && levelNameToBeLoaded != "Menu" && Properties.AdsEnabled)
         {
-            // Any integer % 1 is 0, so every level qualifies here.
-            if (Properties.currentLevel % 1 == 0 || Properties.is_time_trail)
+            // FrequencyOfAdsInLevels is 1, so every level qualifies here.
+            if (Properties.currentLevel % Properties.FrequencyOfAdsInLevels == 0 || Properties.is_time_trail)
             {
                 if (Properties.is_amazon_version) //amazon config
                 {
@@ -166,7 +166,7 @@ public class LoadingGUI : MonoBehaviour
         // _wait is set back to true even after the 6-second timer.
         SA_Singleton<AndroidAdMobController>.instance.StartInterstitialAd();
         _wait = true;
-        yield return new WaitForSeconds(2);
+        yield return new WaitForSeconds(Properties.AdWaitTime);
         _wait = false;
     }
 

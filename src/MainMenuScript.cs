@@ -60,9 +60,9 @@ public class MainMenuScript : MonoBehaviour {
     void set_fonts () {
         GUI.skin.button.fontSize              = (int)Properties.unit(35, true);
         GUI.skin.box.fontSize                 = (int)Properties.unit(35, true);
-        GUI.skin.GetStyle("PlayButtonFontSize").fontSize = (int)Properties.unit(40, true);
-        GUI.skin.GetStyle("SettingButtonFontSize").fontSize = (int)Properties.unit(20, true);
-        GUI.skin.GetStyle("QuitButtonFontSize").fontSize = (int)Properties.unit(40, true);
+        GUI.skin.GetStyle("PlayButtonFontSize").fontSize = (int)Properties.unit(Properties.PlayButtonFontSize, true);
+        GUI.skin.GetStyle("SettingButtonFontSize").fontSize = (int)Properties.unit(Properties.SettingButtonFontSize, true);
+        GUI.skin.GetStyle("QuitButtonFontSize").fontSize = (int)Properties.unit(Properties.QuitButtonFontSize, true);
 
     }
 
@@ -72,7 +72,7 @@ public class MainMenuScript : MonoBehaviour {
         // Unlike LeaderBoard, the button size of 40 is set after set_fonts, so 40 wins over 35.
         // Swapping these two lines changes the button text size.
         set_fonts();
-        GUI.skin.button.fontSize              = (int)Properties.unit(40, true);
+        GUI.skin.button.fontSize              = (int)Properties.unit(Properties.generalButtonFontSize, true);
 
         mainMenu();
     }

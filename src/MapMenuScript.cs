@@ -11,10 +11,10 @@ public class MapMenuScript : MonoBehaviour {
 	private Rect forwardLevelButtonLocation = new Rect(
 		Properties.unit(700, true) + Properties.unit(rightArrowButtonPosition, true) - Properties.unit(arrowButtonWidth, true),
 		Properties.unit(680 - 250, false),
-				Properties.unit(30, true) * 2, Properties.unit(100, false));
+				Properties.unit(arrowButtonWidth, true) * 2, Properties.unit(arrowButtonHeight, false));
 	private Rect backLevelButtonLocation = new Rect(
 		Properties.unit(300, true) + Properties.unit(leftArrowButtonPosition, true) - Properties.unit(arrowButtonWidth, true),
-		Properties.unit(680 - 250, false), Properties.unit(30, true) * 2, Properties.unit(100, false));
+		Properties.unit(680 - 250, false), Properties.unit(arrowButtonWidth, true) * 2, Properties.unit(arrowButtonHeight, false));
 	
 	private const float buttonWidth = 214.72f;
 	private const float buttonHeight = 57.96f;
@@ -144,9 +144,7 @@ public class MapMenuScript : MonoBehaviour {
 
 		GUI.Box (levelLabelPosition, string.Empty, choose);
 
-		// The "/60" in the title is a literal. It must match totalLevels set in Start and the 60
-		// used by the forward-arrow check.
-		GUI.Box (levelTitleLocation, "Level " + levelNumber.ToString() + "/60", 
+		GUI.Box (levelTitleLocation, "Level " + levelNumber.ToString() + "/" + Properties.maxLevel, 
 						"LevelSelectionLevelTitle");
 
 		// labels here
@@ -226,9 +224,9 @@ public class MapMenuScript : MonoBehaviour {
 				levelNumber--;
 			}
 		}
-		// The arrow is drawn only below the literal 60, but the step is capped by totalLevels.
-		// Changing the level count means updating both.
-		if (levelNumber < 60 && 
+		// The arrow is drawn only below maxLevel, and the step is capped by totalLevels, which
+		// Start sets to the same value.
+		if (levelNumber < Properties.maxLevel && 
 		    GUI.Button(forwardLevelButtonLocation, string.Empty, "next")) {
 			if (Properties.hasSoundFX) {
 				Sounds.ClickSound.Play();
@@ -258,12 +256,12 @@ public class MapMenuScript : MonoBehaviour {
 				GUI.skin.button.fontSize = (int)Properties.unit (35, true);
 				GUI.skin.box.fontSize = (int)Properties.unit (35, true);
 	
-				GUI.skin.GetStyle ("LevelSelectionLevelTitle").fontSize = (int)Properties.unit (40, true);
+				GUI.skin.GetStyle ("LevelSelectionLevelTitle").fontSize = (int)Properties.unit (Properties.LevelSelectionLevelTitleFontSize, true);
 				GUI.skin.GetStyle ("LevelSelectionInfoStyle").fontSize = (int)Properties.unit (35, true);
 				GUI.skin.GetStyle ("LevelSelectionLableInfoStyle").fontSize = (int)Properties.unit (25, true);
-				GUI.skin.GetStyle ("ShopButtons").fontSize = (int)Properties.unit (40, true);
-				GUI.skin.GetStyle ("BackButtons").fontSize = (int)Properties.unit (40, true);
-				GUI.skin.GetStyle ("PlayButtonFontSize").fontSize = (int)Properties.unit (40, true);
+				GUI.skin.GetStyle ("ShopButtons").fontSize = (int)Properties.unit (Properties.ShopButtons, true);
+				GUI.skin.GetStyle ("BackButtons").fontSize = (int)Properties.unit (Properties.BackButtons, true);
+				GUI.skin.GetStyle ("PlayButtonFontSize").fontSize = (int)Properties.unit (Properties.PlayButtonFontSize, true);
 		}
 		
 		void Update()
@@ -294,7 +292,7 @@ public class MapMenuScript : MonoBehaviour {
 
     void Start()
     {
-        totalLevels = 60;
+        totalLevels = Properties.maxLevel;
         // The screen opens on the current level. That value must already be a valid index into the
         // per-level tables used in mapMenu.
         levelNumber = Properties.currentLevel;
