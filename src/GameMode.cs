@@ -121,7 +121,7 @@ public class GameMode : MonoBehaviour {
 	}
 
     private GUIStyle RelatedFontSize;
-    void settings() {
+    void gameModeMenu() {
         GUI.BeginGroup(groupBox);
         // The shared skin style is changed on every OnGUI, so the change reaches every screen that
         // uses this skin.
@@ -212,7 +212,7 @@ public class GameMode : MonoBehaviour {
         // set_fonts then sets the button font to 35, so this value of 40 never takes effect.
         GUI.skin.button.fontSize = (int)Properties.unit(Properties.generalButtonFontSize);
         set_fonts();
-		settings();
+		gameModeMenu();
 	}
 
 

@@ -545,7 +545,7 @@ public static class Properties
 			PlayerPrefs.SetString("gun_selected","item_01");
 			PlayerPrefs.Save();
 		}
-		string tmp_item_1=PlayerPrefs.GetString("gun_selected");
+		string gun_selected=PlayerPrefs.GetString("gun_selected");
 		
 		// Ownership is the presence of a key named after the gun; the stored text is never read.
 		if (!PlayerPrefs.HasKey("item_01")) {
@@ -574,11 +574,11 @@ public static class Properties
 		// shop view is reset to the selected gun. Both lookups need the item fields built above.
 		if(!go_to_shop && !go_to_credits)
         {
-            item_in_shop = item_selected = get_shop_item_by_name(tmp_item_1);
+            item_in_shop = item_selected = get_shop_item_by_name(gun_selected);
         }
         else
         {
-            item_selected = get_shop_item_by_name(tmp_item_1);
+            item_selected = get_shop_item_by_name(gun_selected);
         }
 		
 		if (!PlayerPrefs.HasKey("total_points")) {

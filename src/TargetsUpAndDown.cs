@@ -28,11 +28,11 @@ public class TargetsUpAndDown : MonoBehaviour {
 	
 	private void allTargetsUp()
 	{
-		foreach(GameObject targetToBeDown in TargetStands)
+		foreach(GameObject targetStand in TargetStands)
 		{
-			targetToBeDown.GetComponent<TargetStand>().TargetUp();
+			targetStand.GetComponent<TargetStand>().TargetUp();
 			if(ignoreGotShotRollUP){
-				targetToBeDown.GetComponent<TargetStand>().ShotNumberToUp = 9999999; 
+				targetStand.GetComponent<TargetStand>().ShotNumberToUp = 9999999; 
 			}
 
 		}
