@@ -226,7 +226,6 @@ public class LeaderBoard : MonoBehaviour {
 
 
         string msg = "Connection Failed";
-        string code = result.code.ToString();
 
         
         if(result.IsSuccess) {
@@ -235,7 +234,7 @@ public class LeaderBoard : MonoBehaviour {
                
  
         Debug.Log(msg);
-        Debug.Log(code);
+        Debug.Log(result.code.ToString());
     }
 
     private static  void OnAuthFinished(ISN_Result res) 

@@ -104,7 +104,7 @@ public class LevelGUI : MonoBehaviour
 		// Pointer spread in Properties.unit space: weapon fault scales by 18 and MoveRatio adds
 		// the motion or zoom offset. E.g. FaultPercentage 0.5 with MoveRatio 0 gives 9 units from
 		// the centre.
-		float ratio = Properties.item_selected.FaultPercentage * (18) + MoveRatio;
+		float ratio = Properties.item_selected.FaultPercentage * 18 + MoveRatio;
 		// Only the left arm also subtracts ZOOM_FOCUS_POINTER_AMOUNT, and the right and bottom
 		// arms add 2, so the four arms are not placed symmetrically.
 		Rect pointerLeftLocation = new Rect(center.x - Properties.unit(ratio, true) - Properties.unit(ZOOM_FOCUS_POINTER_AMOUNT, true), center.y						   , Properties.unit(10, true), Properties.unit(4, true));
@@ -127,7 +127,7 @@ public class LevelGUI : MonoBehaviour
 		else
 			zoomGUIStyle = "Timer";
 		if(Properties.zoom_timer > 0 && !displayPauseMenu && !Properties.has_it_ended && !Properties.is_reloading)
-			GUI.Box(zoomTimerLocation, (format_to_time(Properties.zoom_timer)), zoomGUIStyle);
+			GUI.Box(zoomTimerLocation, format_to_time(Properties.zoom_timer), zoomGUIStyle);
 
 		GUI.Box(availableBulletBox, string.Empty, "availableBulletBoxStyle");
 		
@@ -702,8 +702,7 @@ public class LevelGUI : MonoBehaviour
 
 	string getTime()
 	{
-		string timerString = format_to_time(timer);
-		return (timerString);
+		return format_to_time(timer);
 	}
 	
 	/// <summary>
@@ -732,7 +731,7 @@ public class LevelGUI : MonoBehaviour
 			sec = (time_in_seconds%60).ToString();
 		}
 		
-		return (min + ":" + sec);
+		return min + ":" + sec;
 	}
 	
 	public bool IsPlayerMoving = false;

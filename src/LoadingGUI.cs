@@ -42,11 +42,10 @@ public class LoadingGUI : MonoBehaviour
         GUIUtility.RotateAroundPivot(rotAnglePleaseWaitDots, pivotPointPleaseWait);
         GUI.Box(PleaseWaitDots, string.Empty, "PleaseWaitDots");
         GUI.matrix = save;
-        Matrix4x4 save_ = GUI.matrix;
 
         GUIUtility.RotateAroundPivot(rotAnglePleaseWaitCircle, pivotPointPleaseWait);
         GUI.Box(PleaseWaitCircle, string.Empty, "PleaseWaitCircle");
-        GUI.matrix = save_;
+        GUI.matrix = save;
 
         GUI.Box(PleaseWaitText, string.Empty, "PleaseWaitText");
 

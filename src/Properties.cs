@@ -640,8 +640,7 @@ public static class Properties
     /// </summary>
     public static void stopTargetMotors()
     {
-        GameObject [] tmp_target_motors=GameObject.FindGameObjectsWithTag("TargetMotor");
-        foreach (GameObject target_motor in tmp_target_motors)
+        foreach (GameObject target_motor in GameObject.FindGameObjectsWithTag("TargetMotor"))
         {
             if (target_motor.GetComponent<TargetMovement>() != null) 
             {
@@ -761,7 +760,7 @@ public static class Properties
             if(!has_item(gun) && canBuyItem(gun))
                 return gun;
         }
-        return string.Format("FALSE");
+        return "FALSE";
     }
 
     /// <summary>
@@ -784,10 +783,7 @@ public static class Properties
     {
         if (canBuyItem(item))
         {
-            ShopItem tmp_shopItem=get_shop_item_by_name(item);
-            int tmp_totalCoins=getTotalCoins();
-            tmp_totalCoins=tmp_totalCoins-tmp_shopItem.Price;
-            PlayerPrefs.SetInt("total_coins",tmp_totalCoins);
+            PlayerPrefs.SetInt("total_coins",getTotalCoins()-get_shop_item_by_name(item).Price);
             PlayerPrefs.SetString(item,"True");
             PlayerPrefs.Save();
         }

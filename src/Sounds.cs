@@ -61,9 +61,8 @@ public static class Sounds
         {
             if (!sound)
             {
-                sound=soundFX.AddComponent<AudioSource>() as AudioSource;
-                AudioClip tmp_clip=(AudioClip)Resources.Load(soundName);
-                sound.clip=tmp_clip;
+                sound=soundFX.AddComponent<AudioSource>();
+                sound.clip=(AudioClip)Resources.Load(soundName);
                 sound.loop=loop;
                 sound.volume=volume;
             }

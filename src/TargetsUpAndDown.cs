@@ -75,7 +75,7 @@ public class TargetsUpAndDown : MonoBehaviour {
 				targetToBeDown.GetComponent<TargetStand>().TargetDown(); //the target stand goes down
 			}
 			
-			yield return new WaitForSeconds((float)Random.Range(TimeTargetsDown.MinTime,TimeTargetsDown.MaxTime)); //how long is the target stand gonna be down, 
+			yield return new WaitForSeconds(Random.Range(TimeTargetsDown.MinTime,TimeTargetsDown.MaxTime)); //how long is the target stand gonna be down, 
 			
 			foreach(GameObject targetToBeDown in targetsToBeDown)
 			{	
